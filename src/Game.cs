@@ -866,6 +866,7 @@ public class Game : MonoBehaviour
 	public void Resume()
 	{
 		Global.m_gamePause = false;
+		Time.timeScale = 1;
 	}
 	public void Pause()
 	{

@@ -28,4 +28,5 @@ public sealed class Notifications
     public const int RESUME_GAME = 20;
 
     public const int SOUND_OFF = 21;
+    public const int RESUME_SOUND = 22;
 }
