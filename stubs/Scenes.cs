@@ -91,7 +91,7 @@ public static class Scenes
         camera.AddComponent<Camera>();
         var game = camera.AddComponent<Game>();
         var police = Box("PoliceCar", null, 2, 1.5f, 4);
-        police.AddComponent<AudioSource>().loop = true;
+        police.AddComponent<AudioSource>();
         game.policeCar = police.transform;
         Make("GameScene").AddComponent<GameScene>();
         Make("Audio").AddComponent<IceAudio>();

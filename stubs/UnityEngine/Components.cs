@@ -37,7 +37,6 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        public bool loop;
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = true; }
         public void Stop() { isPlaying = false; }
@@ -48,10 +47,7 @@ namespace UnityEngine
         public static Shader Find(string name) { return new Shader { name = name }; }
     }
 
-    public class Material : Object
-    {
-        public Shader shader;
-    }
+    public class Material : Object { }
 
     public static class Resources
     {

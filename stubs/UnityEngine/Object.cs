@@ -177,9 +177,6 @@ namespace UnityEngine
             _parent = null;
         }
 
-        public int childCount { get { return children.Count; } }
-        public Transform GetChild(int i) { return children[i]; }
-
         /// <summary>Finds a child by name or by an "A/B" path; inactive children included.</summary>
         public Transform Find(string path)
         {
