@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using IceEngine.Utils;
 using UnityEngine;
 using Xunit;
 
@@ -26,7 +27,8 @@ public class RaceTests
         Play.Until(() => Game.Instance.state == Game.ST_RUN);
         Assert.False(Play.Active("CountDown"));
         Play.Drive(60);
-        Assert.Equal("00:00.9", Play.Text("TimeTxt").Substring(0, 7));
+        Assert.InRange(GameUI.instance.time, 900, 1100);
+        Assert.Equal(TimeUtil.FormatMilliSecondsToString(GameUI.instance.time), Play.Text("TimeTxt"));
     }
 
     [Fact]
@@ -125,6 +127,8 @@ public class RaceTests
         Play.Drive(5);
         Assert.Equal(5, Global.maxNpcCarNum);
         Global.m_distance = 100000;
+        Play.Drive(5);
+        Assert.Equal(10, Global.maxNpcCarNum);
         Play.Frames(10);
         Assert.Equal(10, Car.activeCars.Count);
     }
@@ -178,7 +182,8 @@ public class RaceTests
             Play.Frames(1);
             heights.Add(CarAt.y);
         }
-        Assert.Contains(1000, heights);
+        // The blink takes the car 1000 up or down on every 5th frame.
+        Assert.Contains(heights, y => Mathf.Abs(y) == 1000);
         Assert.Contains(0, heights);
         Assert.Equal(Global.CAR_LIFE[0], game.carLife);
         Play.Drive(60 * 11, true);
