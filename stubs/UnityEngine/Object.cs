@@ -116,8 +116,13 @@ namespace UnityEngine
     {
         internal bool awoken, started;
         internal readonly List<KeyValuePair<IEnumerator, float>> routines = new List<KeyValuePair<IEnumerator, float>>();
-        internal readonly List<float[]> invokeTimes = new List<float[]>();
-        internal readonly List<string> invokeNames = new List<string>();
+        internal class Invocation
+        {
+            public string method;
+            public float due, repeatRate;
+        }
+
+        internal readonly List<Invocation> invokes = new List<Invocation>();
 
         internal bool Ready { get { return !destroyed && enabled && awoken && gameObject.activeInHierarchy; } }
 
@@ -125,8 +130,7 @@ namespace UnityEngine
 
         public void InvokeRepeating(string method, float time, float repeatRate)
         {
-            invokeNames.Add(method);
-            invokeTimes.Add(new[] { Time.time + time, repeatRate });
+            invokes.Add(new Invocation { method = method, due = Time.time + time, repeatRate = repeatRate });
         }
 
         public void StartCoroutine(IEnumerator routine)
