@@ -236,9 +236,10 @@ public class Game : MonoBehaviour
 			case SPEED_STATE.BRAKE:
 				if(_moveSpeed.z < Global.START_CAR_SPEED.z*0.3)
 				{
-					// Invoke is called again on every frame below 30% speed until ResetSpeed runs
-					// after 3.5s, so several calls can be pending at once.
-					Invoke ("ResetSpeed", 3.5f);
+					// One ResetSpeed is pending at a time; it runs 3.5s after speed first falls
+					// below 30%.
+					if( !IsInvoking("ResetSpeed") )
+						Invoke ("ResetSpeed", 3.5f);
 				}
 				else {
 					moveSpeed -= moveAcc * Time.deltaTime*4;
@@ -539,7 +540,7 @@ public class Game : MonoBehaviour
 	}
 	void UpdateDetectCollisionWithCars()
 	{
-		if( Global.isShowGod )
+		if( Global.isShowGod || _curState==ST_AFTER_COLLIDE )
 			return;
 		
 		if( Car.HitTestWithActiveCars(mycar_collider) )

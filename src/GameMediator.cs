@@ -34,7 +34,8 @@ public class GameMediator : Mediator
 		
 		// The audio object may be missing, so each audio notice checks for null.
 		audio = Object.FindObjectOfType(typeof(IceAudio)) as IceAudio;
-		audio.SoundOff = LocalDB.soundOff;
+		if( audio!=null )
+			audio.SoundOff = LocalDB.soundOff;
 		// Game setup starts only after the dialogs and audio are ready, because InitGame sends a
 		// countdown notice.
 		Game.Instance.FirstStart();
@@ -94,8 +95,8 @@ public class GameMediator : Mediator
 			Game.Instance.RestartGame();
 			break; 
 		case (int)Global.NOTICE.NOTICE_SHOW_PAUSEDLG:
-			// The pause dialog opens only when over.isShow() is true.
-			if(over.isShow())
+			// The pause dialog opens only while the game-over dialog is hidden.
+			if(!over.isShow())
 				pause.Show();
 			break; 
 		case (int)Global.NOTICE.NOTICE_SHOW_GAMEOVER:

@@ -87,7 +87,7 @@ public class OverDlg:PauseDlg{
 
     public bool isShow()
     {
-        return !(gameObject && gameObject.active);
+        return gameObject && gameObject.active;
     }
 
     private void OnClick()

@@ -77,6 +77,7 @@ public class InRaceTests
         var game = Play.Race();
         Play.Drive(60);
         GameOver(game);
+        Assert.True(Play.Find("DlgOver").GetComponent<OverDlg>().isShow());
         Assert.Equal(Play.Text("ScoreTxt"), Play.Text("Score"));
         Assert.Equal(Play.Text("TimeTxt"), Play.Text("Time"));
         Assert.True(Play.Said("ShowAd AMOB_INTERTITIAL POS_1"));

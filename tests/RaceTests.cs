@@ -77,6 +77,19 @@ public class RaceTests
         Assert.False(UICamera.Click("BtnBrake"));
         Play.Drive(250);
         Assert.True(Play.Find("BtnBrake").GetComponent<BoxCollider>().enabled);
+        // The brake's one speed reset has run: holding now speeds the car up.
+        Play.Key("down");
+        Play.Drive(60);
+        Assert.True(Game.moveSpeed.z > Global.START_CAR_SPEED.z);
+    }
+
+    [Fact]
+    public void WithoutAnAudioObjectTheRaceStillStarts()
+    {
+        Play.Fresh();
+        Engine.Load("Game");
+        UnityEngine.Object.Destroy(Play.Find("Audio"));
+        Play.RunRound();
     }
 
     [Fact]
@@ -108,7 +121,7 @@ public class RaceTests
         Assert.Equal(Global.CAR_LIFE[0] - 1, game.carLife);
         Assert.Contains(Global.AU_GAME.collision, Play.Audio.played);
         Play.Frames(1);
-        Assert.NotEqual(0, Play.Find("mycar").GetComponent<Rigidbody>().torque.y);
+        Assert.Equal(10, Play.Find("mycar").GetComponent<Rigidbody>().relativeForce.z);
         var states = new List<int>();
         Play.Until(() => { states.Add(game.state); return game.state == Game.ST_RUN; });
         Assert.True(states.IndexOf(Game.ST_RESET) < states.IndexOf(Game.ST_START));

@@ -128,6 +128,8 @@ namespace UnityEngine
 
         public void Invoke(string method, float time) { InvokeRepeating(method, time, -1); }
 
+        public bool IsInvoking(string method) { return invokes.Exists(i => i.method == method); }
+
         public void InvokeRepeating(string method, float time, float repeatRate)
         {
             invokes.Add(new Invocation { method = method, due = Time.time + time, repeatRate = repeatRate });
