@@ -123,7 +123,7 @@ public class Game : MonoBehaviour
 			{
 				last_sense_time=Time.time;			
 				last_sense_x = x;
-				(Facade.Instance as INotifier).SendNotification((int)Global.NOTICE.NOTICE_AUDIO_PLAY, Global.AU_GAME.turn);
+				Facade.Instance.SendNotification((int)Global.NOTICE.NOTICE_AUDIO_PLAY, Global.AU_GAME.turn);
 			}
 			acc_DirX = x;
 			float dx = x;
@@ -343,7 +343,7 @@ public class Game : MonoBehaviour
 			rigidbody.mass = Global.MY_CAR_MASS[selectCar];
 			rigidbody.drag = Global.MY_CAR_DRAG[selectCar];
 			rigidbody.AddRelativeForce(new Vector3(0,0,10));
-			rigidbody.AddTorque(new Vector3(0,(float)UnityEngine.Random.Range(0,360),0));
+			rigidbody.AddTorque(new Vector3(0,UnityEngine.Random.Range(0,360),0));
 			// Speed drops by 20 each frame until it reaches 0, then the game goes to game over or
 			// to a respawn depending on lives left.
 			_moveSpeed.z-=speed_after_collide;
@@ -515,7 +515,7 @@ public class Game : MonoBehaviour
 					item.Dispose();
 					scene.list_items.Remove(item);
 				}
-				(Facade.Instance as INotifier).SendNotification((int)Global.NOTICE.NOTICE_AUDIO_PLAY, Global.AU_GAME.coins);
+				Facade.Instance.SendNotification((int)Global.NOTICE.NOTICE_AUDIO_PLAY, Global.AU_GAME.coins);
 				// Only one item is collected per frame.
 				break;
 			}
@@ -715,9 +715,9 @@ public class Game : MonoBehaviour
 			
 			_curSpeedState = value;
 			if( value == SPEED_STATE.SPEED_UP )
-				(Facade.Instance as INotifier).SendNotification((int)Global.NOTICE.NOTICE_AUDIO_PLAY_LOOP, Global.AU_GAME.run);
+				Facade.Instance.SendNotification((int)Global.NOTICE.NOTICE_AUDIO_PLAY_LOOP, Global.AU_GAME.run);
 			else
-				(Facade.Instance as INotifier).SendNotification((int)Global.NOTICE.NOTICE_AUDIO_STOP, Global.AU_GAME.run);
+				Facade.Instance.SendNotification((int)Global.NOTICE.NOTICE_AUDIO_STOP, Global.AU_GAME.run);
 		}
 	}
 	//===========
@@ -825,7 +825,7 @@ public class Game : MonoBehaviour
 	{
 		state = ST_COUNTDOWN;
 		SetCarUnHiding();
-		(Facade.Instance as INotifier).SendNotification( (int)Global.NOTICE.NOTICE_COUNTDOWN );
+		Facade.Instance.SendNotification( (int)Global.NOTICE.NOTICE_COUNTDOWN );
 	}
 	public void RestartGame()
 	{
@@ -862,7 +862,7 @@ public class Game : MonoBehaviour
 		state = ST_RUN;
 		game_start_time = Time.time;
 		ui.StartGame();
-		(Facade.Instance as INotifier).SendNotification( (int)Global.NOTICE.NOTICE_AUDIO_RESUMEALL );
+		Facade.Instance.SendNotification( (int)Global.NOTICE.NOTICE_AUDIO_RESUMEALL );
 	}
 	public void Resume()
 	{
@@ -881,7 +881,7 @@ public class Game : MonoBehaviour
 	{
 		if( value )
 		{
-			(Facade.Instance as INotifier).SendNotification( (int)Global.NOTICE.NOTICE_SHOW_PAUSEDLG );
+			Facade.Instance.SendNotification( (int)Global.NOTICE.NOTICE_SHOW_PAUSEDLG );
 		}
 		else {
 			Pause();
@@ -922,10 +922,10 @@ public class Game : MonoBehaviour
 				Global.m_gamePause = true;
 				curSpeedState = SPEED_STATE.NORMAL;
 				_curState = -1;
-				(Facade.Instance as INotifier).SendNotification( (int)Global.NOTICE.NOTICE_SHOW_GAMEOVER );
+				Facade.Instance.SendNotification( (int)Global.NOTICE.NOTICE_SHOW_GAMEOVER );
 				break;
 			case ST_AFTER_COLLIDE:
-				(Facade.Instance as INotifier).SendNotification( (int)Global.NOTICE.NOTICE_AUDIO_PLAY, Global.AU_GAME.collision );
+				Facade.Instance.SendNotification( (int)Global.NOTICE.NOTICE_AUDIO_PLAY, Global.AU_GAME.collision );
 				// A crash removes one life and cuts speed to half of start speed.
 				speed_after_collide = 20;//使车减速
 				scene.RemoveItemCollider();

@@ -22,10 +22,10 @@ public class GameMediator : Mediator
 		
 		// The dialogs are found by path under the UI anchor, then detached until they are shown.
 		var gameDlg = GameObject.Find("/GameUI/Camera/Anchor").transform.FindChild("GameDlg");
-		loading = ((Transform)gameDlg.FindChild("Loading")).GetComponent<Loading>();
-		countDown = ((Transform)gameDlg.FindChild("CountDown")).GetComponent<CountDownShow>();
-		over = ((Transform)gameDlg.FindChild("DlgOver")).GetComponent<OverDlg>();
-		pause = ((Transform)gameDlg.FindChild("DlgPause")).GetComponent<PauseDlg>();
+		loading = gameDlg.FindChild("Loading").GetComponent<Loading>();
+		countDown = gameDlg.FindChild("CountDown").GetComponent<CountDownShow>();
+		over = gameDlg.FindChild("DlgOver").GetComponent<OverDlg>();
+		pause = gameDlg.FindChild("DlgPause").GetComponent<PauseDlg>();
 		
 		loading.RemoveSelf();
 		countDown.RemoveSelf();

@@ -29,8 +29,8 @@ public class QuitDlg : ConfirmDlg
     public override void OnBtnClick()
     {
         Facade.Instance.SendNotification(Notifications.PLAY_SOUND, Global.AU_MAIN.click);
-        System.Object g = UICamera.lastHit.collider.gameObject;
-        switch (((GameObject)g).name)
+        GameObject g = UICamera.lastHit.collider.gameObject;
+        switch (g.name)
         {
             case "confirmBtn":
                 OnConfirm();
