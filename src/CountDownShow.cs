@@ -29,7 +29,7 @@ public class CountDownShow:BasePopupUI{
             enabled = true;
             // Nudges the hint one unit toward the camera once it has landed, so it draws in front
             // of its siblings.
-            hint.transform.position -= Vector3.forward;
+            hint.position -= Vector3.forward;
         }));
 
         foreach (var num in nums)
@@ -73,7 +73,7 @@ public class CountDownShow:BasePopupUI{
         trans.position = new Vector3(0, 1000, 0);
         var sp = trans.GetComponent<UISprite>();
         sp.alpha = 1;
-        Go.to(trans, 0.6f, new GoTweenConfig().position(new Vector3(0, 0, 0)).setEaseType(GoEaseType.BounceOut).onComplete(c => {
+        Go.to(trans, 0.6f, new GoTweenConfig().position(Vector3.zero).setEaseType(GoEaseType.BounceOut).onComplete(c => {
             Go.to(sp, 0.3f, new GoTweenConfig().floatProp("alpha", 0).onComplete(cc => {
                 trans.gameObject.SetActiveRecursively(false);
                 // Hide sends START_GAME, so the game starts only after the last number has faded

@@ -603,8 +603,7 @@ public class Game : MonoBehaviour
 	}
 	Vector3 GetScreenPoint(Vector3 worldPoint)
 	{
-		Vector3 screenPoint = Camera.main.WorldToScreenPoint(worldPoint);
-		return screenPoint;
+		return Camera.main.WorldToScreenPoint(worldPoint);
 	}
 	//===========================================================================moveSpeed
 	static Vector3 _moveSpeed;
@@ -620,8 +619,7 @@ public class Game : MonoBehaviour
 			// maxSpeed].
 			if( _moveSpeed.z == value.z)
 				return;
-			float maxSpeed = Game.maxSpeed;
-			value.z = value.z>maxSpeed?maxSpeed:value.z<0?0:value.z;
+			value.z = value.z>Game.maxSpeed?Game.maxSpeed:value.z<0?0:value.z;
 			_moveSpeed=value;
 			float c = _moveSpeed.z;
 			ui.speed = c;

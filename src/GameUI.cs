@@ -232,10 +232,9 @@ public class GameUI : MonoBehaviour
     
     public void ShowManget()
     {
-        Transform trans = magnet.gameObject.transform;
         // Stops a pending HideMagnet tween so its onComplete cannot hide the icon that was just
         // shown again.
-        Go.killAllTweensWithTarget(trans);
+        Go.killAllTweensWithTarget(magnet.gameObject.transform);
         magnet.MakePixelPerfect();
         magnet.alpha = 1;
         magnet.gameObject.SetActiveRecursively(true);
@@ -254,9 +253,8 @@ public class GameUI : MonoBehaviour
 
     public void ShowGod()
     {
-        Transform trans = god.gameObject.transform;
         // Same as the magnet: kills a pending HideGod so its callback will not fire.
-        Go.killAllTweensWithTarget(trans);
+        Go.killAllTweensWithTarget(god.gameObject.transform);
         god.MakePixelPerfect();
         god.alpha = 1;
         god.gameObject.SetActiveRecursively(true);

@@ -1,4 +1,3 @@
-using System.Net.Mime;
 using IceEngine.Core;
 using UnityEngine;
 using IceEngine.Patterns;
