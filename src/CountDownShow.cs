@@ -13,7 +13,7 @@ using Object = UnityEngine.Object;
 public class CountDownShow:BasePopupUI{
     private Transform hint;
     public static bool startCountDown = false;
-    public static bool isCoundDown = false;
+    public static bool isCountDown = false;
 
     public List<GameObject> nums;
 
@@ -55,7 +55,7 @@ public class CountDownShow:BasePopupUI{
     }
 
     private void StartCountDown(){
-        isCoundDown = true;
+        isCountDown = true;
         startCountDown = true;
         Go.to(hint, 0.3f, new GoTweenConfig().position(new Vector3(-4000, 0, 0)).setEaseType(GoEaseType.BackIn).onComplete(c => {
             ShowNum(0);
@@ -82,7 +82,7 @@ public class CountDownShow:BasePopupUI{
                     ShowNum(idx);
                 else{
                     Hide();
-                    CountDownShow.isCoundDown = false;
+                    CountDownShow.isCountDown = false;
                 }
             }));
         }));

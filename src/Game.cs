@@ -151,8 +151,8 @@ public class Game : MonoBehaviour
 				}
 				
 				float euler_Y = dx*60.0f;
-				float MAX_EULE_Y = 3.5f;
-				euler_Y = euler_Y >=MAX_EULE_Y? MAX_EULE_Y: euler_Y<=-MAX_EULE_Y? -MAX_EULE_Y:euler_Y;
+				float MAX_EULER_Y = 3.5f;
+				euler_Y = euler_Y >=MAX_EULER_Y? MAX_EULER_Y: euler_Y<=-MAX_EULER_Y? -MAX_EULER_Y:euler_Y;
 				mycar_transform.localEulerAngles = new Vector3(mycar_initEulerAngle.x, mycar_initEulerAngle.y+euler_Y,mycar_initEulerAngle.z);
 			}
 			
@@ -162,10 +162,10 @@ public class Game : MonoBehaviour
 			last_sense_time=Time.time;			
 			last_sense_x = x;
 			
-			Vector3 tmp = mycar_transform.position;
+			Vector3 pos = mycar_transform.position;
 			// diff is the distance from the road edge at |x|=8. Under 2 the warning overlay grows
 			// (diff=0 gives 1.2), and at 0 or below it counts as a crash.
-			float diff = 8 - (tmp.x>0?tmp.x:-tmp.x);
+			float diff = 8 - (pos.x>0?pos.x:-pos.x);
 			if( diff<=2 )
 			{
 				ui.ShowBlood(1.2f - diff*0.5f);
@@ -434,12 +434,12 @@ public class Game : MonoBehaviour
 	/// </summary>
 	void ReviseCameraX(Vector3 pos)
 	{
-		float factor = camera_move.x - pos.x ;
-		if( factor>0.06f )
+		float offset = camera_move.x - pos.x ;
+		if( offset>0.06f )
 		{
 			camera_move.x -= 0.06f;
 		}
-		else if( factor<-0.06f )
+		else if( offset<-0.06f )
 		{
 			camera_move.x += 0.06f;
 		}
@@ -496,7 +496,7 @@ public class Game : MonoBehaviour
 					break;
 					case Item.TYPE_MAGNETIC:
 						last_magnetic_time = Time.time;
-						ui.ShowManget();
+						ui.ShowMagnet();
 					break;
 					case Item.TYPE_GOD:
 						last_god_time = Time.time;
@@ -621,15 +621,15 @@ public class Game : MonoBehaviour
 				return;
 			value.z = value.z>Game.maxSpeed?Game.maxSpeed:value.z<0?0:value.z;
 			_moveSpeed=value;
-			float c = _moveSpeed.z;
-			ui.speed = c;
+			float speed = _moveSpeed.z;
+			ui.speed = speed;
 			
-			float d = Global.START_CAR_SPEED.z;
-			if( c > d )
+			float startSpeed = Global.START_CAR_SPEED.z;
+			if( speed > startSpeed )
 			{
 				// The multiplier is the number of steps above start speed, minimum 1; e.g. a 25
 				// excess with step 10 gives 2. At or below start speed the last value is kept.
-				int multi = (int)((c-d)/Global.SCORE_MULTI_STEP[Game.selectCar]);
+				int multi = (int)((speed-startSpeed)/Global.SCORE_MULTI_STEP[Game.selectCar]);
 				multi = multi<1?1:multi;
 				if( multi!=Global.m_scoreMultiFactor)
 				{
@@ -778,9 +778,9 @@ public class Game : MonoBehaviour
 		LoadMyCar();
 		// Places the car behind its spawn point by the camera distance, so it drives into frame
 		// during the countdown.
-		Vector3 test_v3 = mycar_initialPos;
-		test_v3.z += camera_initOffset.z;
-		mycar_transform.position = test_v3;
+		Vector3 startPos = mycar_initialPos;
+		startPos.z += camera_initOffset.z;
+		mycar_transform.position = startPos;
 		
 		ShowCarGas(false);
 

@@ -13,7 +13,7 @@ public class GameUI : MonoBehaviour
 {
     public static GameUI instance = null;
 
-    private GameObject BLOOD_EFFECT;
+    private GameObject bloodEffect;
     private int selectCar;
     private UISpriteAnimation _scoreTimes;
     private UILabel _score;
@@ -39,7 +39,7 @@ public class GameUI : MonoBehaviour
         BaseUI.ClearShowList();
         Transform trans = transform;
 
-        BLOOD_EFFECT = trans.FindChild("BloodEffect").gameObject;
+        bloodEffect = trans.FindChild("BloodEffect").gameObject;
         brake = trans.FindChild("BtnBrake").GetComponent<UIButton>();
         _life = trans.FindChild("Life");
         // Life bar width is split into four steps, matching the 0..4 clamp in the life setter.
@@ -106,16 +106,16 @@ public class GameUI : MonoBehaviour
 
     public void ShowBlood(float alpha = 1)
     {
-        if (BLOOD_EFFECT == null)
+        if (bloodEffect == null)
             return;
         // Alpha 0 or below hides the effect instead of fading it.
         if (alpha > 0)
         {
-            if (!BLOOD_EFFECT.active)
+            if (!bloodEffect.active)
             {
-                BLOOD_EFFECT.SetActiveRecursively(true);
+                bloodEffect.SetActiveRecursively(true);
             }
-            UISprite[] bloods = BLOOD_EFFECT.GetComponentsInChildren<UISprite>();
+            UISprite[] bloods = bloodEffect.GetComponentsInChildren<UISprite>();
             foreach (var obj in bloods)
             {
                 obj.alpha = alpha;
@@ -123,9 +123,9 @@ public class GameUI : MonoBehaviour
         }
         else
         {
-            if (BLOOD_EFFECT.active)
+            if (bloodEffect.active)
             {
-                BLOOD_EFFECT.SetActiveRecursively(false);
+                bloodEffect.SetActiveRecursively(false);
             }
         }
     }
@@ -230,7 +230,7 @@ public class GameUI : MonoBehaviour
     }
 
     
-    public void ShowManget()
+    public void ShowMagnet()
     {
         // Stops a pending HideMagnet tween so its onComplete cannot hide the icon that was just
         // shown again.
