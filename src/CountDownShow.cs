@@ -7,8 +7,8 @@ using IceEngine.Patterns;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// Tap-to-start countdown popup. Both static flags are read by other dialogs, so they outlive any
-/// one instance and must be reset by whoever restarts a round.
+/// Tap-to-start countdown popup. startCountDown is read by other dialogs, so it outlives any one
+/// instance and must be reset by whoever restarts a round.
 /// </summary>
 public class CountDownShow:BasePopupUI{
     private Transform hint;

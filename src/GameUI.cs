@@ -160,8 +160,8 @@ public class GameUI : MonoBehaviour
         get { return _speedNum; }
         set
         {
-            // Writes before StartGame, while selectCar is still 0, and writes with a negative car
-            // index are skipped.
+            // Unchanged values and writes with a negative car index are skipped. Before StartGame
+            // selectCar is still 0, so the first car's maximum applies.
             if (_speedNum == value || selectCar < 0)
                 return;
 
